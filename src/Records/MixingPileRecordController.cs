@@ -419,7 +419,7 @@ public class MixingPileRecordController : MixingPileController, IMixingPileRecor
         {
             if (NPOI.SS.UserModel.DateUtil.IsCellDateFormatted(cell))
             {
-                return cell.DateCellValue;
+                return cell.DateCellValue.Value;
             }
 
             return DateTime.MinValue;

@@ -1,0 +1,5 @@
+namespace Zalvotia.Ics.MixingPile.FileManage;
+
+public class LocalFileSystemBlobContainer
+{
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Zalvotia.Ics.MixingPile.Records.Dtos;
+
+public class GenerateRecordsDto
+{
+    public List<GenerateRecordDto> Items { get; set; }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Zalvotia.Ics.MixingPile.Records.Dtos;
+
+public class MixingPileDetailAllDto
+{
+    public MixingPileRecordDto Record { get; set; }
+    public List<MixingPileDetailDto> Items { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace Zalvotia.Ics.MixingPile.Records.Dtos;
+
+public class MixingPileRecordGetWarningListInput : MixingPileRecordGetListInput
+{
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Zalvotia.Ics.MixingPile.Records.Dtos;
+
+public class UpdateRecordReMarkDto
+{
+    public Guid Id { get; set; }
+    public string Remark { get; set; }
+}

@@ -1,0 +1,12 @@
+// Stand-in for Volo.Abp.Ddd.Application (not served by NuGet here): application service base types.
+using Volo.Abp.DependencyInjection;
+
+namespace Volo.Abp.Application.Services;
+
+public interface IApplicationService : IRemoteService
+{
+}
+
+public abstract class ApplicationService : IApplicationService, ITransientDependency
+{
+}

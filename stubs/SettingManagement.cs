@@ -1,0 +1,8 @@
+// Stand-in for Volo.Abp.SettingManagement.HttpApi (not served by NuGet here): an empty module.
+using Volo.Abp.Modularity;
+
+namespace Volo.Abp.SettingManagement;
+
+public class AbpSettingManagementHttpApiModule : AbpModule
+{
+}
