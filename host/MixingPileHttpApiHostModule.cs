@@ -1,6 +1,5 @@
 using AuthServer;
 using Microsoft.AspNetCore.Authentication;
-using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp;
 using Volo.Abp.Modularity;
 using Zalvotia.Ics.MixingPile.EntityFrameworkCore;

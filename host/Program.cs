@@ -1,5 +1,3 @@
-using Microsoft.AspNetCore.Builder;
-using Microsoft.Extensions.DependencyInjection;
 using Zalvotia.Ics.MixingPile;
 
 var builder = WebApplication.CreateBuilder(args);

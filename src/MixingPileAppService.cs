@@ -1,9 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using System.Linq.Dynamic.Core;
-using System.Threading.Tasks;
 using Mapster;
 using Microsoft.EntityFrameworkCore;
 using NPOI.XSSF.UserModel;
@@ -22,7 +17,7 @@ public abstract class MixingPileAppService : ApplicationService
 
     protected IBlobContainer<TempFileSystemBlobContainer> TempBlobContainer { get; }
 
-    protected MixingPileAppService(MixingPileDbContext dbContext, IBlobContainer<TempFileSystemBlobContainer> tempBlobContainer)
+    protected MixingPileAppService(MixingPileDbContext dbContext, IBlobContainer<TempFileSystemBlobContainer> tempBlobContainer = null)
     {
         DbContext = dbContext;
         TempBlobContainer = tempBlobContainer;
@@ -33,25 +28,20 @@ public abstract class MixingPileAppService : ApplicationService
         return await DbContext.FindAsync<TEntity>(id) ?? throw new UserFriendlyException($"未找到数据：{typeof(TEntity).Name} {id}");
     }
 
-    protected static IQueryable<TEntity> Sort<TEntity>(IQueryable<TEntity> query, string sorting, string defaultSorting)
-    {
-        return query.OrderBy(string.IsNullOrWhiteSpace(sorting) ? defaultSorting : sorting);
-    }
-
     protected static async Task<PagedResultDto<TDto>> GetPagedListAsync<TEntity, TDto>(IQueryable<TEntity> query, PagedAndSortedResultRequestDto input, string defaultSorting)
     {
         return new PagedResultDto<TDto>
         {
             TotalCount = await query.CountAsync(),
-            Items = await Sort(query, input.Sorting, defaultSorting).PageBy(input.SkipCount, input.MaxResultCount).ProjectToType<TDto>().ToListAsync()
+            Items = await query.OrderBy(string.IsNullOrWhiteSpace(input.Sorting) ? defaultSorting : input.Sorting).PageBy(input.SkipCount, input.MaxResultCount).ProjectToType<TDto>().ToListAsync()
         };
     }
 
-    // Every Excel export: a header row and a row per item, kept in the temp container until it is downloaded.
+    // Every Excel export: a header row and a row per item, kept in the temp container until downloaded.
     protected async Task<FileInfoModel> ExportToExcelAsync(string fileName, string[] header, IEnumerable<object[]> rows)
     {
         var workbook = new XSSFWorkbook();
-        var sheet = workbook.CreateSheet(Path.GetFileNameWithoutExtension(fileName));
+        var sheet = workbook.CreateSheet();
         var rowIndex = 0;
         foreach (var values in rows.Prepend(header))
         {

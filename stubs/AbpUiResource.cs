@@ -1,4 +1,4 @@
-// Stand-in for Volo.Abp.UI's localization resource (not served by NuGet here): a marker type.
+// Stand-in for Volo.Abp.UI (not served here): the AbpUi localization resource.
 namespace Localization.Resources.AbpUi;
 
 public class AbpUiResource

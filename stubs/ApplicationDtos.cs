@@ -1,5 +1,4 @@
-// Stand-in for Volo.Abp.Ddd.Application.Contracts (not served by NuGet here): paging and result DTOs.
-using System.Collections.Generic;
+// Stand-in for Volo.Abp.Ddd.Application.Contracts (not served here): paging DTOs.
 
 namespace Volo.Abp.Application.Dtos;
 

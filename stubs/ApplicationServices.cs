@@ -1,4 +1,4 @@
-// Stand-in for Volo.Abp.Ddd.Application (not served by NuGet here): application service base types.
+// Stand-in for Volo.Abp.Ddd.Application (not served here): application services.
 using Volo.Abp.DependencyInjection;
 
 namespace Volo.Abp.Application.Services;

@@ -1,8 +1,5 @@
-// Stand-in for Volo.Abp.AspNetCore.Mvc (not served by NuGet here): controller base, MVC module and its conventions.
-using System;
-using System.Linq;
+// Stand-in for Volo.Abp.AspNetCore.Mvc (not served here): controller base and MVC module.
 using System.Reflection;
-using System.Threading.Tasks;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.ApplicationModels;
 using Microsoft.AspNetCore.Mvc.ApplicationParts;

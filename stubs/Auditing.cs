@@ -1,5 +1,4 @@
-// Stand-in for Volo.Abp.Auditing (not served by NuGet here): there is no audit log, so the attribute only marks.
-using System;
+// Stand-in for Volo.Abp.Auditing (not served here): no audit log; the attribute only marks.
 
 namespace Volo.Abp.Auditing;
 

@@ -1,7 +1,6 @@
-// Stand-in for the separate auth server: signs a request in when it carries "Authorization: Bearer {AuthServer:Token}".
+// Stand-in for the auth server: signs in requests with "Authorization: Bearer {AuthServer:Token}".
 using System.Security.Claims;
 using System.Text.Encodings.Web;
-using System.Threading.Tasks;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
@@ -23,9 +22,8 @@ public class AuthServerTokenHandler : AuthenticationHandler<AuthenticationScheme
 
     protected override Task<AuthenticateResult> HandleAuthenticateAsync()
     {
-        if (Request.Headers.Authorization != "Bearer " + _configuration["AuthServer:Token"])
-            return Task.FromResult(AuthenticateResult.NoResult());
-        var identity = new ClaimsIdentity(SchemeName);
-        return Task.FromResult(AuthenticateResult.Success(new AuthenticationTicket(new ClaimsPrincipal(identity), SchemeName)));
+        return Task.FromResult(Request.Headers.Authorization == "Bearer " + _configuration["AuthServer:Token"]
+            ? AuthenticateResult.Success(new AuthenticationTicket(new ClaimsPrincipal(new ClaimsIdentity(SchemeName)), SchemeName))
+            : AuthenticateResult.NoResult());
     }
 }

@@ -1,6 +1,4 @@
-// Stand-in for Volo.Abp.BlobStoring (not served by NuGet here): blob containers kept in the file system.
-using System.IO;
-using System.Threading.Tasks;
+// Stand-in for Volo.Abp.BlobStoring (not served here): blobs kept in the file system.
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.Modularity;

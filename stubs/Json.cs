@@ -1,4 +1,4 @@
-// Stand-in for Volo.Abp.Json (not served by NuGet here): deserializes with System.Text.Json, camelCase or PascalCase.
+// Stand-in for Volo.Abp.Json (not served here): System.Text.Json, camelCase or PascalCase.
 using System.Text.Json;
 using Volo.Abp.DependencyInjection;
 
@@ -11,10 +11,8 @@ public interface IJsonSerializer
 
 public class AbpSystemTextJsonSerializer : IJsonSerializer, ITransientDependency
 {
-    private static readonly JsonSerializerOptions Options = new(JsonSerializerDefaults.Web);
-
     public T Deserialize<T>(string jsonString)
     {
-        return JsonSerializer.Deserialize<T>(jsonString, Options);
+        return JsonSerializer.Deserialize<T>(jsonString, JsonSerializerOptions.Web);
     }
 }

@@ -1,6 +1,4 @@
-// Stand-in for Volo.Abp.Localization (not served by NuGet here): records each resource's base types.
-using System;
-using System.Collections.Generic;
+// Stand-in for Volo.Abp.Localization (not served here): records base resource types.
 
 namespace Volo.Abp.Localization;
 
@@ -17,13 +15,12 @@ public class LocalizationResourceDictionary : Dictionary<Type, LocalizationResou
     }
 }
 
-public class LocalizationResource
+// A resource, as the list of its base resource types.
+public class LocalizationResource : List<Type>
 {
-    public List<Type> BaseResourceTypes { get; } = new();
-
     public LocalizationResource AddBaseTypes(params Type[] types)
     {
-        BaseResourceTypes.AddRange(types);
+        AddRange(types);
         return this;
     }
 }

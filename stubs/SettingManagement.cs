@@ -1,4 +1,4 @@
-// Stand-in for Volo.Abp.SettingManagement.HttpApi (not served by NuGet here): an empty module.
+// Stand-in for Volo.Abp.SettingManagement.HttpApi (not served here): an empty module.
 using Volo.Abp.Modularity;
 
 namespace Volo.Abp.SettingManagement;

@@ -1,4 +1,4 @@
-// Stand-in for Volo.Abp.VirtualFileSystem (not served by NuGet here): serves the files under the host's content root.
+// Stand-in for Volo.Abp.VirtualFileSystem (not served here): files under the content root.
 using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Hosting;
 using Volo.Abp.DependencyInjection;

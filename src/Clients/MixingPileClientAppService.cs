@@ -1,15 +1,9 @@
-using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
-using System.Linq;
-using System.Threading.Tasks;
 using Mapster;
 using Microsoft.EntityFrameworkCore;
 using Volo.Abp.Application.Dtos;
-using Volo.Abp.BlobStoring;
 using Zalvotia.Ics.MixingPile.Clients.Dtos;
 using Zalvotia.Ics.MixingPile.EntityFrameworkCore;
-using Zalvotia.Ics.MixingPile.FileManage;
 
 namespace Zalvotia.Ics.MixingPile.Clients;
 
@@ -18,8 +12,7 @@ public class MixingPileClientAppService : MixingPileAppService, IMixingPileClien
     // The latest status that each rig reported, by its code.
     private static readonly ConcurrentDictionary<string, MixingPileClientRealDto> RealTimeClients = new();
 
-    public MixingPileClientAppService(MixingPileDbContext dbContext, IBlobContainer<TempFileSystemBlobContainer> tempBlobContainer)
-        : base(dbContext, tempBlobContainer)
+    public MixingPileClientAppService(MixingPileDbContext dbContext) : base(dbContext)
     {
     }
 

@@ -1,5 +1,3 @@
-using System;
-
 namespace Zalvotia.Ics.MixingPile.FileManage;
 
 public class FileInfoModel

@@ -1,4 +1,3 @@
-using System.Threading.Tasks;
 using Volo.Abp.Application.Services;
 using Zalvotia.Ics.MixingPile.Records.Dtos;
 

@@ -1,5 +1,3 @@
-using System;
-
 namespace Zalvotia.Ics.MixingPile.Records;
 
 public class MixingPileDetail

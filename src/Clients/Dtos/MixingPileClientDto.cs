@@ -1,5 +1,3 @@
-using System;
-
 namespace Zalvotia.Ics.MixingPile.Clients.Dtos;
 
 public class MixingPileClientDto

@@ -1,8 +1,5 @@
-using System;
-
 namespace Zalvotia.Ics.MixingPile.Records.Dtos;
 
-// Lengths in m, diameter in mm, DesignMAsh in kg/m, speeds in cm/min.
 public class GenerateRecordDto
 {
     public string DeviceCode { get; set; }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace Zalvotia.Ics.MixingPile.Records.Dtos;
 
 public class MixingPileDetailAllDto

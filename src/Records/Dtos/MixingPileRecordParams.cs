@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-
 namespace Zalvotia.Ics.MixingPile.Records.Dtos;
 
 public class MixingPileRecordParams : GenerateRecordDto

@@ -1,5 +1,3 @@
-using System;
-
 namespace Zalvotia.Ics.MixingPile.Records.Dtos;
 
 public class UpdateRecordReMarkDto
