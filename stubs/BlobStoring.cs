@@ -9,7 +9,7 @@ public interface IBlobContainer<TContainer>
 {
     Task SaveAsync(string name, byte[] bytes);
 
-    Task<byte[]> GetAllBytesAsync(string name);
+    Task<byte[]> GetAllBytesOrNullAsync(string name);
 
     Task DeleteAsync(string name);
 }
@@ -35,7 +35,7 @@ public class FileSystemBlobContainer<TContainer> : IBlobContainer<TContainer>
         await File.WriteAllBytesAsync(GetPath(name), bytes);
     }
 
-    public async Task<byte[]> GetAllBytesAsync(string name)
+    public async Task<byte[]> GetAllBytesOrNullAsync(string name)
     {
         return File.Exists(GetPath(name)) ? await File.ReadAllBytesAsync(GetPath(name)) : null;
     }

@@ -74,7 +74,7 @@ public class RecordTests : HostTestBase
     {
         var workbook = new XSSFWorkbook();
         var sheet = workbook.CreateSheet();
-        foreach (var line in new[] { "桩号", "A|1|3|12|1|55kg/m|2|11.5|2020-01-01", "A|2|0|12|1|55kg/m|2|12|2020-01-01" })
+        foreach (var line in new[] { "桩号", "A|1|3|12|1|55kg/m|2|11.5|2020-01-01", "A|2|0|12|1||2|12|" })
         {
             var row = sheet.CreateRow(sheet.PhysicalNumberOfRows);
             foreach (var value in line.Split('|'))
@@ -82,10 +82,12 @@ public class RecordTests : HostTestBase
         }
         var stream = new MemoryStream();
         workbook.Write(stream);
-        var response = await Anonymous.PostAsync(Url + "pl-import", new MultipartFormDataContent { { new ByteArrayContent(stream.ToArray()), "file", "a.xlsx" } });
+        var form = new MultipartFormDataContent { { new ByteArrayContent(stream.ToArray()), "file", "a.xlsx" } };
+        Assert.Equal(401, (int)(await Anonymous.PostAsync(Url + "pl-import", form)).StatusCode);
+        var response = await Client.PostAsync(Url + "pl-import", form);
         var items = JsonNode.Parse(await response.Content.ReadAsStringAsync()).AsArray();
-        Assert.Equal("A-1/55/11.5 A-3/55/11.5 A-2/55/12", string.Join(" ", items.Select(i => $"{i["constructionStakeNum"]}/{i["designMAsh"]}/{i["constructionStakeLong"]}")));
-        var empty = await Anonymous.PostAsync(Url + "pl-import", new MultipartFormDataContent { { new StringContent(""), "x" } });
+        Assert.Equal("A-1/55/11.5 A-3/55/11.5 A-2/0/12", string.Join(" ", items.Select(i => $"{i["constructionStakeNum"]}/{i["designMAsh"]}/{i["constructionStakeLong"]}")));
+        var empty = await Client.PostAsync(Url + "pl-import", new MultipartFormDataContent { { new StringContent(""), "x" } });
         Assert.Equal("{\"error\":{\"message\":\"file==null\"}}", await empty.Content.ReadAsStringAsync());
     }
 

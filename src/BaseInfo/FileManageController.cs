@@ -118,7 +118,7 @@ namespace Zalvotia.Ics.MixingPile.BaseInfo
         [Route("download-local-file")]
         public async Task<ActionResult> DownloadLocalFile(FileInfoModel file)
         {
-            var bytes = await _localBlobContainer.GetAllBytesAsync(file.FileToken);
+            var bytes = await _localBlobContainer.GetAllBytesOrNullAsync(file.FileToken);
             if (bytes == null)
                 return NotFound("未找到要下载的文件！");
 
@@ -173,7 +173,7 @@ namespace Zalvotia.Ics.MixingPile.BaseInfo
         [Route("download-temp-file")]
         public async Task<ActionResult> DownloadTempFile(FileInfoModel file)
         {
-            var fileBytes = await _tempBlobContainer.GetAllBytesAsync(file.FileToken);
+            var fileBytes = await _tempBlobContainer.GetAllBytesOrNullAsync(file.FileToken);
             if (fileBytes == null)
                 return NotFound("未找到要下载的文件！");
 

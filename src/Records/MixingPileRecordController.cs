@@ -255,7 +255,7 @@ public class MixingPileRecordController : MixingPileController, IMixingPileRecor
     /// 导入生产令
     /// </summary>
     /// <returns></returns>
-    [AllowAnonymous]
+    [Authorize]
     [HttpPost]
     [Route("pl-import")]
     public virtual async Task<List<GenerateRecordDto>> PLImportAsync()
@@ -298,9 +298,9 @@ public class MixingPileRecordController : MixingPileController, IMixingPileRecor
 
     private List<GenerateRecordDto> GetExcelData(string file)
     {
-        using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read))
+        using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read, 4096, FileOptions.DeleteOnClose))
         {
-            var req = NPOI.SS.UserModel.WorkbookFactory.Create(file); //判断excel文件的格式
+            var req = NPOI.SS.UserModel.WorkbookFactory.Create(fs); //判断excel文件的格式
             NPOI.SS.UserModel.ISheet sheet = req.GetSheetAt(0);
 
             NPOI.SS.UserModel.IRow headerRow = sheet.GetRow(0);
@@ -373,7 +373,7 @@ public class MixingPileRecordController : MixingPileController, IMixingPileRecor
         {
             DesignStakeLong = GetFloat(row, 3),
             AirMixDepth = GetFloat(row, 4),
-            DesignMAsh = Convert.ToSingle(GetCellString(row, 5)?.Replace("kg/m", "")),
+            DesignMAsh = Convert.ToSingle(GetCellString(row, 5)?.Replace("kg/m", "").PadLeft(1, '0')),
             RepeatNumber = GetInt(row, 6),
             ConstructionStakeLong = GetFloat(row, 7),
             DesignStakeDiam = 500,
@@ -426,7 +426,8 @@ public class MixingPileRecordController : MixingPileController, IMixingPileRecor
         }
 
 
-        return Convert.ToDateTime(cell.StringCellValue);
+        DateTime.TryParse(cell.StringCellValue, out var time);
+        return time;
     }
 
 
