@@ -278,7 +278,7 @@ public class MixingPileRecordController : MixingPileController, IMixingPileRecor
 
         //文件路径
 
-        var path = Directory.GetCurrentDirectory() + "" + Path.DirectorySeparatorChar + "temp" + Path.DirectorySeparatorChar + "MixingPile" +
+        var path = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + "temp" + Path.DirectorySeparatorChar + "MixingPile" +
                    Path.DirectorySeparatorChar + "PLImport" + Path.DirectorySeparatorChar;
         if (!Directory.Exists(path))
         {
@@ -300,8 +300,8 @@ public class MixingPileRecordController : MixingPileController, IMixingPileRecor
     {
         using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read, 4096, FileOptions.DeleteOnClose))
         {
-            var req = NPOI.SS.UserModel.WorkbookFactory.Create(fs); //判断excel文件的格式
-            NPOI.SS.UserModel.ISheet sheet = req.GetSheetAt(0);
+            var workbook = NPOI.SS.UserModel.WorkbookFactory.Create(fs); //判断excel文件的格式
+            NPOI.SS.UserModel.ISheet sheet = workbook.GetSheetAt(0);
 
             NPOI.SS.UserModel.IRow headerRow = sheet.GetRow(0);
             int rowStart = 1; //Sheet中数据的开始行
@@ -361,7 +361,7 @@ public class MixingPileRecordController : MixingPileController, IMixingPileRecor
                 }
             }
 
-            req.Close();
+            workbook.Close();
             return list;
         }
     }
@@ -455,7 +455,7 @@ public class MixingPileRecordController : MixingPileController, IMixingPileRecor
 
                 return Convert.ToDouble(cell.StringCellValue);
             default:
-                throw new UserFriendlyException($"CellType={cell.CellType.ToString()}");
+                throw new UserFriendlyException($"CellType={cell.CellType}");
         }
     }
 
